@@ -113,7 +113,7 @@ public class PluginTests
         string[] all = ["Nobody has beaten the last boss. Especially not you."];
         Assert.Equal(all, ShowFunfacts(all));
         Plugin.PlainText.Value = false;
-        string[] facts = [.. all, "Most players die in the first minute. Skill issue."];
+        string[] facts = [.. all, "Bats sleep upside down."];
         Assert.Equal(facts, ShowFunfacts(facts));
     }
 }
