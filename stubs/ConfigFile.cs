@@ -1,16 +1,17 @@
 // Stand-in for BepInEx's config file: one file of [Section] blocks with "Key = value" lines.
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
 namespace BepInEx.Configuration;
 
 public sealed class ConfigFile(string path)
 {
+    // Read once: every Bind looks in, and adds to, the same lines.
+    private readonly List<string> lines = File.Exists(path) ? [.. File.ReadAllLines(path)] : [];
+
     /// <summary>The value in the file when there is one; else the default, written into the file.</summary>
     public ConfigEntry<T> Bind<T>(string section, string key, T defaultValue, string description)
     {
-        var lines = File.Exists(path) ? File.ReadAllLines(path).ToList() : new List<string>();
         var end = lines.IndexOf($"[{section}]");
         if (end < 0)
         {
