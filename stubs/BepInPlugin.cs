@@ -5,4 +5,5 @@ public sealed class BepInPluginAttribute(string guid, string name, string versio
 {
     public string GUID { get; } = guid;
     public string Name { get; } = name;
+    public string Version { get; } = version;
 }
