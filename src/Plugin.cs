@@ -29,7 +29,7 @@ public class Plugin : BasePlugin
 
     public override void Load()
     {
-        Logger = base.Log;
+        Logger = Log;
         CleanLanguage = Config.Bind("Text", "CleanLanguage", true,
             "Replace swearing and crude jokes (the F-word, 'smells like shit', 'Slutty Cannon', 'Scorpionussy'...).");
         PlainText = Config.Bind("Text", "PlainText", true,
